@@ -144,6 +144,7 @@ public class NeiGongADT
         this.exp = neigong.exp;
 
         this.image = neigong.image;
+        this.zhouTianBUF = neigong.zhouTianBUF;
 
         Dictionary<int, string> tempCondition = new Dictionary<int, string>();
         foreach (KeyValuePair<int, string> pair in neigong.conditionToEffect)
