@@ -211,11 +211,12 @@ public class EditorScene
         }
         string[] parts = line.Split(' ', 3);
         GameObject target = this.Find(parts[0]);
-        if (target == null || parts.Length < 2)
+        if (target == null)
         {
             Console.WriteLine("没有这个物体：" + line);
             return;
         }
+        string member = parts.Length > 1 ? parts[1] : string.Empty;
         string value = parts.Length > 2 ? parts[2] : string.Empty;
         List<object> owners = new List<object> { target };
         owners.AddRange(target.GetComponents<Component>());
@@ -224,9 +225,9 @@ public class EditorScene
             foreach (object owner in owners)
             {
                 Type type = owner.GetType();
-                MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (value == string.Empty ? 0 : 1));
-                FieldInfo field = type.GetField(parts[1]);
-                PropertyInfo property = type.GetProperty(parts[1]);
+                MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == member && m.GetParameters().Length == (value == string.Empty ? 0 : 1));
+                FieldInfo field = type.GetField(member);
+                PropertyInfo property = type.GetProperty(member);
                 if (method != null)
                     method.Invoke(owner, method.GetParameters().Select(p => Convert.ChangeType(value, p.ParameterType)).ToArray());
                 else if (field != null)
