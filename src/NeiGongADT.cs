@@ -366,7 +366,7 @@ public class NeiGongADT
             result += ')';
             result += '*';
         }
-        result = result.Substring(0, result.Length - 1);
+        result = result.TrimEnd('*');
         result += '\t';
 
         foreach (KeyValuePair<int, int> pair in this.maxUpValue)
@@ -378,7 +378,7 @@ public class NeiGongADT
             result += ')';
             result += '*';
         }
-        result = result.Substring(0, result.Length - 1);
+        result = result.TrimEnd('*');
         result += '\t';
 
         result += this.exp.ToString();
@@ -423,7 +423,7 @@ public class NeiGongADT
         blockCount = 0;
         perBlockCount = 0;
         element = new List<int>();
-        string[] lines = line.Split('*');
+        string[] lines = line.Split(new char[] { '*' }, StringSplitOptions.RemoveEmptyEntries);
 
         blockCount = lines.Length;
         for (int i = 0; i < blockCount; i++)

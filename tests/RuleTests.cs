@@ -36,6 +36,7 @@ public class RuleTests
     [Theory]
     [InlineData(NeiGongRow)]
     [InlineData("2\t九阳神功\t至刚至阳\t突破后百毒不侵\t(3,8)\t(3,80)*(5,20)\t2000\tneigong_jiuyang\t910068")]
+    [InlineData("3\t太极神功\t以柔克刚\t突破后四两拨千斤\t\t\t3000\tneigong_taiji\t0")]
     public void NeiGongRowIsReadAndWrittenBackUnchanged(string row)
     {
         Assert.Equal(row, new NeiGongADT(row).CreateStringLine());
