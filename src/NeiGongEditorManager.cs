@@ -245,9 +245,10 @@ public class NeiGongEditorManager : MonoBehaviour
             if (pair.Value.GetComponent<Toggle>().isOn) // choose 
             {
                 ToggleWithInput tWi = pair.Value.GetComponent<ToggleWithInput>();
-                if (tWi.inputField.text != string.Empty)
+                int value;
+                if (int.TryParse(tWi.inputField.text, out value))
                 {
-                    neiGongDic[currentNeigongTypeID].SetLevelUpAttr(pair.Key, Convert.ToInt32(tWi.inputField.text));
+                    neiGongDic[currentNeigongTypeID].SetLevelUpAttr(pair.Key, value);
                 }
             }
         }
@@ -287,9 +288,10 @@ public class NeiGongEditorManager : MonoBehaviour
             if (pair.Value.GetComponent<Toggle>().isOn) // choose 
             {
                 ToggleWithInput tWi = pair.Value.GetComponent<ToggleWithInput>();
-                if (tWi.inputField.text != string.Empty)
+                int value;
+                if (int.TryParse(tWi.inputField.text, out value))
                 {
-                    neiGongDic[currentNeigongTypeID].SetMaxUpAttr(pair.Key, Convert.ToInt32(tWi.inputField.text));
+                    neiGongDic[currentNeigongTypeID].SetMaxUpAttr(pair.Key, value);
                 }
             }
         }

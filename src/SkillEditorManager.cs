@@ -183,6 +183,13 @@ public class SkillEditorManager : MonoBehaviour {
 
     public void OnClickSave()
     {
+        int rangeValue, aoeValue, damageValue, useApValue, cdTurnValue;
+        if (!int.TryParse(this.range.text, out rangeValue) || !int.TryParse(this.aoe.text, out aoeValue) || !int.TryParse(this.damage.text, out damageValue)
+            || !int.TryParse(this.useAp.text, out useApValue) || !int.TryParse(this.cdTurn.text, out cdTurnValue))
+        {
+            Debug.Log("距离、范围、伤害、消耗AP和冷却回合须填整数，未保存。");
+            return;
+        }
         skillDictionary[currentSkillID].routineTip = this.desc.text;
         skillDictionary[currentSkillID].upgradeNote = this.upgradeNote.text;
         skillDictionary[currentSkillID].iconName = this.iconName.text;
@@ -192,11 +199,11 @@ public class SkillEditorManager : MonoBehaviour {
         skillDictionary[currentSkillID].skillType = this.skillType.value;
         skillDictionary[currentSkillID].targetType = this.targetType.value + 1;
         skillDictionary[currentSkillID].targetArea = this.targetArea.value;
-        skillDictionary[currentSkillID].range = Convert.ToInt32(this.range.text);
-        skillDictionary[currentSkillID].aoe = Convert.ToInt32(this.aoe.text);
-        skillDictionary[currentSkillID].damage = Convert.ToInt32(this.damage.text);
-        skillDictionary[currentSkillID].useAp = Convert.ToInt32(this.useAp.text);
-        skillDictionary[currentSkillID].cdTurn = Convert.ToInt32(this.cdTurn.text);
+        skillDictionary[currentSkillID].range = rangeValue;
+        skillDictionary[currentSkillID].aoe = aoeValue;
+        skillDictionary[currentSkillID].damage = damageValue;
+        skillDictionary[currentSkillID].useAp = useApValue;
+        skillDictionary[currentSkillID].cdTurn = cdTurnValue;
         skillDictionary[currentSkillID].skillEffectID = this.skillEffectID.text;
         skillDictionary[currentSkillID].condition = this.condition.text;
 
@@ -357,9 +364,9 @@ public class SkillEditorManager : MonoBehaviour {
 
         foreach (KeyValuePair<int, GameObject> kp in attributeAdd.toggleDic)
         {
-            if (kp.Value.GetComponent<Toggle>().isOn)
+            int value;
+            if (kp.Value.GetComponent<Toggle>().isOn && int.TryParse(kp.Value.GetComponent<ToggleWithInput>().inputField.text, out value))
             {
-                int value = Convert.ToInt32(kp.Value.GetComponent<ToggleWithInput>().inputField.text);
                 skillDictionary[currentSkillID].levelUpAdd.Add(kp.Key, value);
             }
         }

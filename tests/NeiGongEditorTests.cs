@@ -103,7 +103,7 @@ public class NeiGongEditorTests : SceneTest
     [Fact]
     public void AttributeTabsSwitchPanelsAndStoreWhatTheyShow()
     {
-        this.Run(LevelUp + "7 isOn true", LevelUp + "7 OnValueChange", LevelUp + "7/inputField text 3", "NeiGongEditor OnClickAttribute 1");
+        this.Run(LevelUp + "7 isOn true", LevelUp + "7 OnValueChange", LevelUp + "7/inputField text 3", LevelUp + "8 isOn true", LevelUp + "8/inputField text x", "NeiGongEditor OnClickAttribute 1");
         Assert.False(this.Active(LevelUp.TrimEnd('/')));
         Assert.True(this.Active("NeiGongEditor/attributeByMaxLevel"));
 

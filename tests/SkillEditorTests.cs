@@ -62,6 +62,16 @@ public class SkillEditorTests : SceneTest
     }
 
     [Fact]
+    public void SaveRefusesANumericFieldThatIsNoIntegerAndChangesNothing()
+    {
+        string[] before = Rows("RoutineNewData.txt");
+        this.Run("SkillEditor/desc text 拳法", "SkillEditor/range text 一", "SkillEditor OnClickSave", Buttons + "/1 OnClick", Buttons + "/0 OnClick");
+
+        Assert.Equal("拳势刚猛，步步进逼", this.Get<InputField>("SkillEditor/desc").text);
+        Assert.Equal(before, Rows("RoutineNewData.txt"));
+    }
+
+    [Fact]
     public void AddCopiesTheCurrentSkillUnderTheNextIDWithTheTypedName()
     {
         this.Run("SkillEditor OnClickAdd", "SkillEditor/namePanel/nameInput text 新拳法", "SkillEditor OnClickConfirm");
@@ -104,7 +114,7 @@ public class SkillEditorTests : SceneTest
 
         this.Run(Grid + "4 isOn true", Grid + "4 OnValueChange");
         Assert.True(this.Get<InputField>(Grid + "4/inputField").interactable);
-        this.Run(Grid + "4/inputField text 7", Grid + "1 isOn false", Grid + "1 OnValueChange", "SkillEditor OnClickOK", "SkillEditor OnClickSave");
+        this.Run(Grid + "4/inputField text 7", Grid + "2 isOn true", Grid + "1 isOn false", Grid + "1 OnValueChange", "SkillEditor OnClickOK", "SkillEditor OnClickSave");
 
         Assert.False(this.Active(Grid.TrimEnd('/')));
         Assert.False(this.Get<InputField>(Grid + "1/inputField").interactable);
