@@ -144,6 +144,8 @@ public class NeiGongEditorManager : MonoBehaviour
                 StreamReader reader = new StreamReader(file, System.Text.Encoding.Unicode);
                 string line = reader.ReadLine();
                 firstLine = line;
+                neiGongDic.Clear();
+                currentNeigongTypeID = 0;
 
                 line = reader.ReadLine();
                 while (line != null)
@@ -183,6 +185,11 @@ public class NeiGongEditorManager : MonoBehaviour
     /// </summary>
     public void ShowNeiGongData()
     {
+        foreach (GameObject oldButton in buttonList)
+        {
+            Destroy(oldButton);
+        }
+        buttonList.Clear();
         int y = 0;
         foreach (KeyValuePair<int, NeiGongADT> pair in neiGongDic)
         {

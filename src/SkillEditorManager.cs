@@ -59,6 +59,8 @@ public class SkillEditorManager : MonoBehaviour {
                 StreamReader streamReader = new StreamReader(fileStream, System.Text.Encoding.Unicode);
                 string line = streamReader.ReadLine();
                 firstLine = line;
+                skillDictionary.Clear();
+                currentSkillID = 0;
                 line = streamReader.ReadLine();
                 while (line != null)
                 {
@@ -95,6 +97,11 @@ public class SkillEditorManager : MonoBehaviour {
 
     public void ShowSkillData()
     {
+        foreach (GameObject oldButton in buttonList)
+        {
+            Destroy(oldButton);
+        }
+        buttonList.Clear();
         int buttonCount = 0;
         foreach (KeyValuePair<int, Skill> kp in skillDictionary)
         {

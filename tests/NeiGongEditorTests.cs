@@ -43,6 +43,15 @@ public class NeiGongEditorTests : SceneTest
     }
 
     [Fact]
+    public void LoadingAgainRereadsTheFileAndListsEachNeiGongOnce()
+    {
+        this.Run("NeiGongEditor OnClickAdd", "NeiGongEditor/namePanel/nameInput text 太极神功", "NeiGongEditor OnClickConfirm", "NeiGongEditor OnClickLoad");
+
+        Assert.Equal(new[] { "易筋经", "九阳神功" }, this.scene.Find(Buttons).transform.Cast<Transform>().Select(button => button.GetComponent<NeiGongButton>().text.text));
+        Assert.Equal("1", this.Get<Text>("NeiGongEditor/idText").text);
+    }
+
+    [Fact]
     public void ChoosingAButtonShowsItsNeiGong()
     {
         this.Run(Buttons + "/1 OnClick");

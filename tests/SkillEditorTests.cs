@@ -38,6 +38,15 @@ public class SkillEditorTests : SceneTest
     }
 
     [Fact]
+    public void LoadingAgainRereadsTheFileAndListsEachSkillOnce()
+    {
+        this.Run("SkillEditor OnClickAdd", "SkillEditor/namePanel/nameInput text 新拳法", "SkillEditor OnClickConfirm", "SkillEditor OnClickLoad");
+
+        Assert.Equal(new[] { "太祖长拳", "落英神剑掌", "狮子吼" }, this.scene.Find(Buttons).transform.Cast<Transform>().Select(button => button.GetComponent<SkillButton>().text.text));
+        Assert.Equal("1", this.Get<Text>("SkillEditor/skillIDText").text);
+    }
+
+    [Fact]
     public void ChoosingAButtonShowsItsSkill()
     {
         this.Run(Buttons + "/1 OnClick");
