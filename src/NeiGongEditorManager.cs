@@ -193,7 +193,7 @@ public class NeiGongEditorManager : MonoBehaviour
         int y = 0;
         foreach (KeyValuePair<int, NeiGongADT> pair in neiGongDic)
         {
-            GameObject button = Instantiate(buttonPrefab) as GameObject;
+            GameObject button = Instantiate(buttonPrefab);
             buttonList.Add(button);
             button.GetComponent<RectTransform>().position = new Vector3(140, 585 - y * 30);
             button.transform.SetParent(this.nameAreaContent.transform);
@@ -673,7 +673,7 @@ public class NeiGongEditorManager : MonoBehaviour
             return;
         temp.name = this.nameInput.text;
 
-        GameObject button = Instantiate(this.buttonPrefab) as GameObject;
+        GameObject button = Instantiate(this.buttonPrefab);
         button.GetComponent<RectTransform>().position = new Vector3(140, this.buttonList[this.buttonList.Count - 1].transform.position.y - 30);
         button.transform.SetParent(this.nameAreaContent.transform);
         button.GetComponent<NeiGongButton>().text.text = temp.name;
