@@ -54,27 +54,27 @@ public class NeiGongADT
     /// <summary>
     /// 无周天效果
     /// </summary>
-    public static int NO_ZHOU_TIAN;
+    public const int NO_ZHOU_TIAN = 0;
     /// <summary>
     /// 小周天增幅效果ID
     /// </summary>
-    public static int XIAO_ZHOU_TIAN = 910067;
+    public const int XIAO_ZHOU_TIAN = 910067;
     /// <summary>
     /// 大周天增幅效果ID
     /// </summary>
-    public static int DA_ZHOU_TIAN = 910068;
+    public const int DA_ZHOU_TIAN = 910068;
     /// <summary>
     /// 元婴出世增幅效果ID
     /// </summary>
-    public static int YUAN_YING_CHU_SHI = 910069;
+    public const int YUAN_YING_CHU_SHI = 910069;
     /// <summary>
     /// 夜守之力增幅效果ID
     /// </summary>
-    public static int YE_SHOU_ZHI_LI = 910167;
+    public const int YE_SHOU_ZHI_LI = 910167;
     /// <summary>
     /// 止殊之情增幅效果ID
     /// </summary>
-    public static int ZHI_ZHU_ZHI_QING = 910149;
+    public const int ZHI_ZHU_ZHI_QING = 910149;
 
     public NeiGongADT() { }
     public NeiGongADT(string fileLine)
@@ -206,8 +206,9 @@ public class NeiGongADT
 
         for (int i = 8; i < elements.Length; i++)
         {
-            if (elements[i] == "910067" || elements[i] == "910068" || elements[i] == "910069"
-                || elements[i] == "910167" || elements[i] == "910149" || elements[i] == "0")
+            if (elements[i] == XIAO_ZHOU_TIAN.ToString() || elements[i] == DA_ZHOU_TIAN.ToString()
+                || elements[i] == YUAN_YING_CHU_SHI.ToString() || elements[i] == YE_SHOU_ZHI_LI.ToString()
+                || elements[i] == ZHI_ZHU_ZHI_QING.ToString() || elements[i] == NO_ZHOU_TIAN.ToString())
             {
                 zhouTianBUF = Convert.ToInt32(elements[i]);
                 break;

@@ -324,32 +324,32 @@ public class NeiGongEditorManager : MonoBehaviour
 
         switch (neiGongDic[currentNeigongTypeID].zhouTianBUF)
         {
-            case 910067:
+            case NeiGongADT.XIAO_ZHOU_TIAN:
                 {
                     zhouTianBUF.value = 0;
                     break;
                 }
-            case 910068:
+            case NeiGongADT.DA_ZHOU_TIAN:
                 {
                     zhouTianBUF.value = 1;
                     break;
                 }
-            case 910069:
+            case NeiGongADT.YUAN_YING_CHU_SHI:
                 {
                     zhouTianBUF.value = 2;
                     break;
                 }
-            case 910167:
+            case NeiGongADT.YE_SHOU_ZHI_LI:
                 {
                     zhouTianBUF.value = 3;
                     break;
                 }
-            case 910149:
+            case NeiGongADT.ZHI_ZHU_ZHI_QING:
                 {
                     zhouTianBUF.value = 4;
                     break;
                 }
-            case 0:
+            case NeiGongADT.NO_ZHOU_TIAN:
                 {
                     zhouTianBUF.value = 5;
                     break;
