@@ -181,7 +181,7 @@ public class NeiGongADT
         int blockCount;
         int perBlockCount;
         List<int> element;
-        this.BattleConditonOnLevelAnalyse(elements[4], out blockCount, out perBlockCount, out element);
+        this.BattleConditionOnLevelAnalyse(elements[4], out blockCount, out perBlockCount, out element);
         if (perBlockCount == 2)
         {
             for (int j = 0; j < element.Count; j += 2)
@@ -191,7 +191,7 @@ public class NeiGongADT
         }
 
         Debug.Log(temp.name);
-        this.BattleConditonOnLevelAnalyse(elements[5], out blockCount, out perBlockCount, out element);
+        this.BattleConditionOnLevelAnalyse(elements[5], out blockCount, out perBlockCount, out element);
         if (perBlockCount == 2)
         {
             for (int j = 0; j < element.Count; j += 2)
@@ -278,7 +278,7 @@ public class NeiGongADT
     public void AddLevelEffect(int level, int effectID)
     {
         if (!this.conditionToEffect.ContainsKey(effectID))
-            this.conditionToEffect.Add(effectID, "(" + "10" + "," + "0" + "," + typeID.ToString() + "," + level.ToString() + ")");
+            this.conditionToEffect.Add(effectID, "(10,0," + typeID.ToString() + "," + level.ToString() + ")");
     }
 
     /// <summary>
@@ -413,13 +413,13 @@ public class NeiGongADT
     }
 
     /// <summary>
-    /// 分析BattleConditon对应的等级字符串
+    /// 分析BattleCondition对应的等级字符串
     /// </summary>
     /// <param name="line"></param>
     /// <param name="blockCount"></param>
     /// <param name="perBlockCount"></param>
     /// <param name="element"></param>
-    private void BattleConditonOnLevelAnalyse(string line, out int blockCount, out int perBlockCount, out List<int> element)
+    private void BattleConditionOnLevelAnalyse(string line, out int blockCount, out int perBlockCount, out List<int> element)
     {
         blockCount = 0;
         perBlockCount = 0;
@@ -430,7 +430,7 @@ public class NeiGongADT
         for (int i = 0; i < blockCount; i++)
         {
             int length = lines[i].Length;
-            string eachline = lines[i].Substring(1, length - 2); ;
+            string eachline = lines[i].Substring(1, length - 2);
             string[] div = eachline.Split(',');
             perBlockCount = div.Length;
             for (int j = 0; j < perBlockCount; j++)
