@@ -124,13 +124,11 @@ public class Skill{
         {
             return dictionary;
         }
-        string[] s1 = line.Split('*');
-        foreach (string s2_s in s1)
+        string[] blocks = line.Split('*');
+        foreach (string block in blocks)
         {
-            string s2 = s2_s;
-            s2 = s2.Substring(1, s2.Length-2);
-            string[] s3 = s2.Split(',');
-            dictionary.Add(System.Convert.ToInt32(s3[0]), System.Convert.ToInt32(s3[1]));
+            string[] pair = block.Substring(1, block.Length - 2).Split(',');
+            dictionary.Add(System.Convert.ToInt32(pair[0]), System.Convert.ToInt32(pair[1]));
         }
         return dictionary;
     }
