@@ -89,6 +89,7 @@ public class NeiGongADT
         this.exp = neigong.exp;
         this.image = neigong.image;
         this.conditionToEffect = neigong.conditionToEffect;
+        this.zhouTianBUF = neigong.zhouTianBUF;
     }
     /// <summary>
     /// 构造函数
@@ -210,7 +211,7 @@ public class NeiGongADT
                 || elements[i] == YUAN_YING_CHU_SHI.ToString() || elements[i] == YE_SHOU_ZHI_LI.ToString()
                 || elements[i] == ZHI_ZHU_ZHI_QING.ToString() || elements[i] == NO_ZHOU_TIAN.ToString())
             {
-                zhouTianBUF = Convert.ToInt32(elements[i]);
+                temp.zhouTianBUF = Convert.ToInt32(elements[i]);
                 break;
             }
             else if (elements[i] == string.Empty)
