@@ -543,7 +543,7 @@ public class NeiGongEditorManager : MonoBehaviour
                     this.SaveToLevelData();
                     this.attributeByLevelUp.gameObject.SetActive(true);
                     this.attributeByMaxLevel.gameObject.SetActive(false);
-                    this.conditionOnTheLevel.gameObject.SetActive(false);
+                    this.conditionOnTheLevel.SetActive(false);
                     break;
                 }
             case 1: // go to the max state
@@ -552,7 +552,7 @@ public class NeiGongEditorManager : MonoBehaviour
                     this.SaveToLevelData();
                     this.attributeByLevelUp.gameObject.SetActive(false);
                     this.attributeByMaxLevel.gameObject.SetActive(true);
-                    this.conditionOnTheLevel.gameObject.SetActive(false);
+                    this.conditionOnTheLevel.SetActive(false);
                     break;
                 }
             case 2: // go to the level condition state
@@ -561,7 +561,7 @@ public class NeiGongEditorManager : MonoBehaviour
                     this.SaveAttributeByMaxLevel();
                     this.attributeByLevelUp.gameObject.SetActive(false);
                     this.attributeByMaxLevel.gameObject.SetActive(false);
-                    this.conditionOnTheLevel.gameObject.SetActive(true);
+                    this.conditionOnTheLevel.SetActive(true);
                     break;
                 }
             default:
@@ -571,7 +571,7 @@ public class NeiGongEditorManager : MonoBehaviour
                     this.SaveToLevelData();
                     this.attributeByLevelUp.gameObject.SetActive(true);
                     this.attributeByMaxLevel.gameObject.SetActive(false);
-                    this.conditionOnTheLevel.gameObject.SetActive(false);
+                    this.conditionOnTheLevel.SetActive(false);
                     break;
                 }
 

@@ -44,14 +44,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// 物体本身
-        /// </summary>
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
-        /// <summary>
         /// 设置激活状态
         /// </summary>
         /// <param name="value"></param>
