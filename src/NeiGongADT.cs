@@ -283,7 +283,7 @@ public class NeiGongADT
     }
 
     /// <summary>
-    /// 删除一个等级的所有内功类型
+    /// 删除一个等级的所有战斗效果
     /// </summary>
     /// <param name="level"></param>
     public void DeleteLevelEffect(int level)

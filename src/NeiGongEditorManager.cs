@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 内功编辑器解锁，包含了界面的大部分信息
+/// 内功编辑器脚本，包含了界面的大部分信息
 /// </summary>
 public class NeiGongEditorManager : MonoBehaviour
 {

@@ -81,7 +81,7 @@ public class Skill{
     }
 
 
-    //语句分析，将文本文件中每一行的内容取出，并填入宝具的对应属性中；
+    //语句分析，将文本文件中每一行的内容取出，并填入招式的对应属性中；
     public Skill Analyse(string line)
     {
         Skill s = new Skill();

@@ -302,7 +302,7 @@ public class SkillEditorManager : MonoBehaviour {
         }
         else
         {
-            //说明没有宝具了
+            //说明没有招式了
             currentSkillID = 0;
         }
     }
